@@ -1,10 +1,51 @@
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Shared.Data.DbContexts;
 using Microsoft.EntityFrameworkCore.Migrations;
 
 #nullable disable
 
 namespace Migrations.SqlServer.Data.Migrations
 {
+    [DbContext(typeof(AppDbContext))]
+    [Migration("20250512093500_AddEggGraderProductIdToEggGraderProductMappings")]
     public partial class AddEggGraderProductIdToEggGraderProductMappings : Migration
     {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.AddColumn<int>(
+                name: "EggGraderProductId",
+                table: "EggGraderProductMappings",
+                type: "int",
+                nullable: true);
+
+            migrationBuilder.CreateIndex(
+                name: "IX_EggGraderProductMappings_EggGraderProductId",
+                table: "EggGraderProductMappings",
+                column: "EggGraderProductId");
+
+            migrationBuilder.AddForeignKey(
+                name: "FK_EggGraderProductMappings_EggGraderProducts_EggGraderProductId",
+                table: "EggGraderProductMappings",
+                column: "EggGraderProductId",
+                principalTable: "EggGraderProducts",
+                principalColumn: "Id");
+        }
+
+        /// <inheritdoc />
+        protected override void Down(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.DropForeignKey(
+                name: "FK_EggGraderProductMappings_EggGraderProducts_EggGraderProductId",
+                table: "EggGraderProductMappings");
+
+            migrationBuilder.DropIndex(
+                name: "IX_EggGraderProductMappings_EggGraderProductId",
+                table: "EggGraderProductMappings");
+
+            migrationBuilder.DropColumn(
+                name: "EggGraderProductId",
+                table: "EggGraderProductMappings");
+        }
     }
 }

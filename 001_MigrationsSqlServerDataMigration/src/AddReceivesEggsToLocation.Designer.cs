@@ -5,9 +5,6 @@ using Microsoft.EntityFrameworkCore.Diagnostics;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
 using Shared.Data.DbContexts;
-using Shared.Data.Enums;
-using Shared.Json.ValueConverters;
-using Z.EntityFramework.Extensions.EFCore.Json.Mapping.Converters;
 
 namespace Migrations.SqlServer.Data.Migrations
 {

@@ -11,5 +11,30 @@ namespace Migrations.SqlServer.Data.Migrations
     [Migration("20250707150651_MakeproductionRunIdRequiredInProductionRunProduct")]
     public partial class MakeproductionRunIdRequiredInProductionRunProduct : Migration
     {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.AlterColumn<int>(
+                name: "ProductionRunId",
+                table: "ProductionRunProducts",
+                type: "int",
+                nullable: false,
+                defaultValue: 0,
+                oldClrType: typeof(int),
+                oldType: "int",
+                oldNullable: true);
+        }
+
+        /// <inheritdoc />
+        protected override void Down(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.AlterColumn<int>(
+                name: "ProductionRunId",
+                table: "ProductionRunProducts",
+                type: "int",
+                nullable: true,
+                oldClrType: typeof(int),
+                oldType: "int");
+        }
     }
 }

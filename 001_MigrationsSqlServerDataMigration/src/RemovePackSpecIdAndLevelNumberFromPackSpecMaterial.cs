@@ -1,3 +1,5 @@
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Shared.Data.DbContexts;
 using Microsoft.EntityFrameworkCore.Migrations;
 
 #nullable disable
@@ -5,7 +7,57 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace Migrations.SqlServer.Data.Migrations
 {
     /// <inheritdoc />
+    [DbContext(typeof(AppDbContext))]
+    [Migration("20250603150000_RemovePackSpecIdAndLevelNumberFromPackSpecMaterial")]
     public partial class RemovePackSpecIdAndLevelNumberFromPackSpecMaterial : Migration
     {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.DropForeignKey(
+                name: "FK_PackSpecMaterials_PackSpecs_PackSpecId",
+                table: "PackSpecMaterials");
+
+            migrationBuilder.DropIndex(
+                name: "IX_PackSpecMaterials_PackSpecId",
+                table: "PackSpecMaterials");
+
+            migrationBuilder.DropColumn(
+                name: "PackSpecId",
+                table: "PackSpecMaterials");
+
+            migrationBuilder.DropColumn(
+                name: "LevelNumber",
+                table: "PackSpecMaterials");
+        }
+
+        /// <inheritdoc />
+        protected override void Down(MigrationBuilder migrationBuilder)
+        {
+            migrationBuilder.AddColumn<int>(
+                name: "LevelNumber",
+                table: "PackSpecMaterials",
+                type: "int",
+                nullable: false,
+                defaultValue: 0);
+
+            migrationBuilder.AddColumn<int>(
+                name: "PackSpecId",
+                table: "PackSpecMaterials",
+                type: "int",
+                nullable: true);
+
+            migrationBuilder.CreateIndex(
+                name: "IX_PackSpecMaterials_PackSpecId",
+                table: "PackSpecMaterials",
+                column: "PackSpecId");
+
+            migrationBuilder.AddForeignKey(
+                name: "FK_PackSpecMaterials_PackSpecs_PackSpecId",
+                table: "PackSpecMaterials",
+                column: "PackSpecId",
+                principalTable: "PackSpecs",
+                principalColumn: "Id");
+        }
     }
 }

@@ -1,0 +1,7 @@
+namespace Shared.Common;
+
+public class ValidationResult
+{
+    public bool IsValid => Reason == null;
+    public string? Reason { get; set; }
+}

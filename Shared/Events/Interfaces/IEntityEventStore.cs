@@ -1,0 +1,5 @@
+namespace Shared.Events.Interfaces;
+
+public interface IEntityEventStore
+{
+}

@@ -1,0 +1,5 @@
+namespace Server.Client.Services;
+
+public class LayoutService
+{
+}

@@ -66,30 +66,30 @@ namespace Migrations.SqlServer.Data.Migrations
             // Update ColliPackSpecs with ColliPackSpecNumber instead of ItemPackSpecNumber in each table
             migrationBuilder.Sql(@"
                 UPDATE VariantPackSpecs
-                SET ColliPackSpecNumber = (
-                    SELECT ips.ItemPackSpecNumber
+                SET ColliPackSpecNumber = COALESCE((
+                    SELECT MIN(ips.ItemPackSpecNumber)
                     FROM ItemPackSpecs ips
                     INNER JOIN ColliVariants cv ON cv.ColliId = ips.ColliId
                     WHERE cv.ColliVariantId = VariantPackSpecs.VariantId
-                );
+                ), ColliPackSpecNumber);
             ");
 
             migrationBuilder.Sql(@"
                 UPDATE ProductPackSpecs
-                SET ColliPackSpecNumber = (
-                    SELECT ips.ItemPackSpecNumber
+                SET ColliPackSpecNumber = COALESCE((
+                    SELECT MIN(ips.ItemPackSpecNumber)
                     FROM ItemPackSpecs ips
                     INNER JOIN Collis c ON c.ColliId = ips.ColliId
                     INNER JOIN ColliVariants cv ON cv.ColliId = c.ColliId
                     INNER JOIN Products p ON p.ColliVariantId = cv.ColliVariantId
                     WHERE p.ProductId = ProductPackSpecs.ProductId
-                );
+                ), ColliPackSpecNumber);
             ");
 
             migrationBuilder.Sql(@"
                 UPDATE OrderPackSpecs
-                SET ColliPackSpecNumber = (
-                    SELECT ips.ItemPackSpecNumber
+                SET ColliPackSpecNumber = COALESCE((
+                    SELECT MIN(ips.ItemPackSpecNumber)
                     FROM ItemPackSpecs ips
                     INNER JOIN Collis c ON c.ColliId = ips.ColliId
                     INNER JOIN ColliVariants cv ON cv.ColliId = c.ColliId
@@ -97,13 +97,13 @@ namespace Migrations.SqlServer.Data.Migrations
                     INNER JOIN Units u ON u.ProductId = p.ProductId
                     INNER JOIN OrderLines ols ON ols.OrderLineId = u.OrderLineId
                     WHERE ols.OrderId = OrderPackSpecs.OrderId
-                ) WHERE OrderPackSpecs.OrderId IS NOT NULL
+                ), ColliPackSpecNumber) WHERE OrderPackSpecs.OrderId IS NOT NULL
             ");
 
             migrationBuilder.Sql(@"
                 UPDATE InboundPackSpecs
-                SET ColliPackSpecNumber = (
-                    SELECT ips.ItemPackSpecNumber
+                SET ColliPackSpecNumber = COALESCE((
+                    SELECT MIN(ips.ItemPackSpecNumber)
                     FROM ItemPackSpecs ips
                     INNER JOIN Collis c ON c.ColliId = ips.ColliId
                     INNER JOIN ColliVariants cv ON cv.ColliId = c.ColliId
@@ -111,27 +111,27 @@ namespace Migrations.SqlServer.Data.Migrations
                     INNER JOIN Units u ON u.ProductId = p.ProductId
                     INNER JOIN TemplateLines tl ON tl.TemplateLineId = u.TemplateLineId
                     WHERE tl.InboundId = InboundPackSpecs.InboundId
-                ) WHERE InboundPackSpecs.InboundId IS NOT NULL
+                ), ColliPackSpecNumber) WHERE InboundPackSpecs.InboundId IS NOT NULL
             ");
 
             migrationBuilder.Sql(@"
                 UPDATE FulfillmentPackSpecs
-                SET ColliPackSpecNumber = (
-                    SELECT ips.ItemPackSpecNumber
+                SET ColliPackSpecNumber = COALESCE((
+                    SELECT MIN(ips.ItemPackSpecNumber)
                     FROM ItemPackSpecs ips
                     INNER JOIN ColliVariants cv ON cv.ColliId = ips.ColliId
                     INNER JOIN Fulfillments f ON f.ColliVariantId = cv.ColliVariantId
                     WHERE f.FulfillmentId = FulfillmentPackSpecs.FulfillmentId
-                ) WHERE FulfillmentPackSpecs.FulfillmentId IS NOT NULL
+                ), ColliPackSpecNumber) WHERE FulfillmentPackSpecs.FulfillmentId IS NOT NULL
             ");
 
             migrationBuilder.Sql(@"
                 UPDATE ColliPackSpecs
-                SET ColliPackSpecNumber = (
-                    SELECT ips.ItemPackSpecNumber
+                SET ColliPackSpecNumber = COALESCE((
+                    SELECT MIN(ips.ItemPackSpecNumber)
                     FROM ItemPackSpecs ips
-                    WHERE ips.ColliId = ColliPackSpecs.ColliId
-                );
+                    WHERE ips.ColliId = ColliPackSpecs.ColliId AND ips.ItemPackSpecNumber = ColliPackSpecs.ColliPackSpecNumber
+                ), ColliPackSpecNumber);
             ");
 
             // Update ColliPackSpecs unit dimensions to match ColliPackSpec unit dimensions to keep consistency

@@ -1,15 +1,10 @@
-using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
-using Shared.Data.DbContexts;
 
 #nullable disable
 
 namespace Migrations.SqlServer.Data.Migrations
 {
-    /// <inheritdoc />
-    [DbContext(typeof(AppDbContext))]
-    [Migration("20250707150651_MakeproductionRunIdRequiredInProductionRunProduct")]
-    public partial class MakeproductionRunIdRequiredInProductionRunProduct : Migration
+    public partial class MakeproductionRunIdRequiredInProductionRunProduct
     {
         /// <inheritdoc />
         protected override void Up(MigrationBuilder migrationBuilder)

@@ -1,14 +1,10 @@
 using Microsoft.EntityFrameworkCore.Migrations;
-using Microsoft.EntityFrameworkCore.Infrastructure;
-using Shared.Data.DbContexts;
 
 #nullable disable
 
 namespace Migrations.SqlServer.Data.Migrations
 {
-    [DbContext(typeof(AppDbContext))]
-    [Migration("20250530040500_UpdatePackagingMaterialAllocationStockMovementType")]
-    public partial class UpdatePackagingMaterialAllocationStockMovementType : Migration
+    public partial class UpdatePackagingMaterialAllocationStockMovementType
     {
         /// <inheritdoc />
         protected override void Up(MigrationBuilder migrationBuilder)

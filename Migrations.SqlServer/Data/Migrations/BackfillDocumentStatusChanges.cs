@@ -1,17 +1,9 @@
-using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
-using Shared.Data.DbContexts;
 
 namespace Migrations.SqlServer.Data.Migrations;
 
-[DbContext(typeof(AppDbContext))]
-[Migration("20250801110920_BackfillDocumentStatusChanges")]
-public partial class BackfillDocumentStatusChanges : Migration
+public partial class BackfillDocumentStatusChanges
 {
-    public BackfillDocumentStatusChanges()
-    {
-    }
-
     /// <inheritdoc />
     protected override void Up(MigrationBuilder migrationBuilder)
     {

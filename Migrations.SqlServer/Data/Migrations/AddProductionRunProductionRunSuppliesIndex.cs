@@ -1,17 +1,10 @@
-#nullable disable
-
-using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
-using Shared.Data.DbContexts;
 
-#pragma warning disable CA1814 // Prefer jagged arrays over multidimensional
+#nullable disable
 
 namespace Migrations.SqlServer.Data.Migrations;
 
-/// <inheritdoc />
-[DbContext(typeof(AppDbContext))]
-[Migration("20250707165710_AddProductionRunProductionRunSuppliesIndex")]
-public partial class AddProductionRunProductionRunSuppliesIndex : Migration
+public partial class AddProductionRunProductionRunSuppliesIndex
 {
     /// <inheritdoc />
     protected override void Up(MigrationBuilder migrationBuilder)

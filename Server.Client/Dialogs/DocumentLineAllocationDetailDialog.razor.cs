@@ -30,7 +30,7 @@ public class DocumentLineAllocationDetailDialog : ComponentBase
 
     private decimal OriginalQuantity;
     protected decimal QuantityDifference => (OriginalQuantity - DocumentLineAllocation.Quantity);
-    private string QuantityDifferenceStr => (QuantityDifference == 0 ? '\u00A0'.ToString() : QuantityDifference.ToString("0.######"));
+    private string QuantityDifferenceStr => (QuantityDifference == 0 ? "\u00A0" : QuantityDifference.ToString("0.######"));
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
@@ -293,11 +293,11 @@ public class DocumentLineAllocationDetailDialog : ComponentBase
             };
             Lots = await LotService.GetAllAsync(lotFilter);
             if (DocumentLineAllocation.Lot != null)
-                DocumentLineAllocation.Lot = Lots.FirstOrDefault(u => u.Id == DocumentLineAllocation.Lot.Id);
+                DocumentLineAllocation.Lot = Lots.FirstOrDefault(l => l.Id == DocumentLineAllocation.Lot.Id);
         }
 
-        List<HandlingUnitType> hut = await HandlingUnitTypeService.GetAllAsync();
-        _palletHandlingUnitType = hut.First(hut => hut.Code == HandlingUnitType.Pallet);
+        List<HandlingUnitType> handlingUnitTypes = await HandlingUnitTypeService.GetAllAsync();
+        _palletHandlingUnitType = handlingUnitTypes.First(hut => hut.Code == HandlingUnitType.Pallet);
 
         UOMs = await UOMService.GetAllAsync();
         if (DocumentLineAllocation.UOM != null)
